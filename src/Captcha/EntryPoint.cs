@@ -153,32 +153,28 @@ namespace vs.com.galretro.dds.util.captcha
             HatchStyle.Vertical, HatchStyle.Wave, HatchStyle.Weave, HatchStyle.WideDownwardDiagonal, HatchStyle.WideUpwardDiagonal,
             HatchStyle.ZigZag
             };
-			string strValue = sCaptcha;
 
             Bitmap oOutputBitmap = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             Graphics g = Graphics.FromImage(oOutputBitmap);
 
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;	// default is AntiAlias
             RectangleF rect = new RectangleF(0, 0, Width, Height);
-            Brush br = null;
-
-            br = ( new HatchBrush(hatchStyle[oRandom.Next(hatchStyle.Length - 1)],
+            Brush br = new HatchBrush(hatchStyle[oRandom.Next(hatchStyle.Length - 1)],
                 Color.FromArgb(oRandom.Next(100, 255), oRandom.Next(100, 255), oRandom.Next(100, 255)),
-                Color.White)
-                );
+                Color.White);
             g.FillRectangle(br, rect);
 
             Matrix objMatrix = new Matrix();
 			// 逐字繪至影像
-            for (int index = 0; index <= strValue.Length - 1; index++)
+            for (int index = 0; index <= sCaptcha.Length - 1; index++)
             {
                 objMatrix.Reset();
-                int intLength = strValue.Length;
+                int intLength = sCaptcha.Length;
                 int x = Width / (intLength + 1) * index;
                 int y = Height / 2;
                 objMatrix.RotateAt(oRandom.Next(-40, 40), new PointF(x, y));
                 g.Transform = objMatrix;
-                g.DrawString(strValue.Substring(index, 1),
+                g.DrawString(sCaptcha.Substring(index, 1),
                     new Font(strFont[oRandom.Next(strFont.Length - 1)], FontSize[oRandom.Next(FontSize.Length - 1)], fontStyle[oRandom.Next(fontStyle.Length - 1)]),
                     new SolidBrush(Color.FromArgb(oRandom.Next(0, 100), oRandom.Next(0, 100), oRandom.Next(0, 100))),
                     x,
