@@ -19,7 +19,7 @@ namespace vs.com.galretro.dds.util.captcha.util
         {
             get
             {
-                return ((Dictionary<string, object>)IDCIConfiguration.GlobalParamMap)["IsDebug"].ToString() == "1" ? true : false;
+                return ((Dictionary<string, object>)IDCIConfiguration.GlobalParamMap)["IsDebug"].ToString() == "1";
             }
         }
 
